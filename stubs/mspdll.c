@@ -1,6 +1,6 @@
 /* Stand-in for MSPDLL.dll, the native driver of the USB box that USB.cs calls; the real one
  * can't be had. Only block_write_read is provided: a loopback device that answers with the
- * bytes it was sent. Built by the test project into libMSPDLL.dll.so. */
+ * bytes it was sent. Built by the test project into MSPDLL.dll beside the tests. */
 #include <string.h>
 
 int block_write_read(unsigned int *sync_flag, unsigned int *config_mode, const unsigned char *data,
