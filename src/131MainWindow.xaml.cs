@@ -843,7 +843,7 @@ namespace TelviLix
             byte byX_Max = m_sMotorParamCfg.m_sTargetSpdCurve.byX_Max;
             byte byXON0 = m_sMotorParamCfg.m_sTargetSpdCurve.byXON0;
             ushort wMinSpeed = m_sMotorParamCfg.m_sTargetSpdCurve.wMinSpeed;
-            ushort wMaxSpeed = m_sMotorParamCfg.m_sTargetSpdCurve.wMaxSpeed;
+            uint wMaxSpeed = m_sMotorParamCfg.m_sTargetSpdCurve.wMaxSpeed;
 
 
             float fMinCurrent = m_sMotorParamCfg.m_sTargetSpdCurve.fMinCurrent;

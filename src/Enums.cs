@@ -66,6 +66,14 @@ namespace DllDebuggerAPI
         ControlModePower = 3
     }
 
+    /// <summary>
+    /// Values of m_sOhterCfg.bySpdCtrlMd: 3 is the clock-based speed control.
+    /// </summary>
+    public enum SpdCtrlClass
+    {
+        SpdCtrlByClock = 3
+    }
+
     public enum PwmOutMode
     {
         PwmOutModeSoftSwich

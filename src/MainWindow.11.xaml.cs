@@ -973,6 +973,37 @@ namespace TelviLix
             return nRet;
         }
 
+        /// <summary>
+        /// The code has no value tables for the dead time, the open-loop minimum frequency and the
+        /// lock EMF. Their register code is the value's position in the slider's tick list
+        /// (App.xaml); a value that is no tick gives 0.
+        /// </summary>
+        private byte GetDtSelByValue(float fDTSEL)
+        {
+            return GetTickIdxByValue("Cfg_FocDTSEL", fDTSEL);
+        }
+
+        private byte GetFocEFreqMinVal(float fFocEfreqMinx)
+        {
+            return GetTickIdxByValue("Cfg_StartEfreqMin", fFocEfreqMinx);
+        }
+
+        private byte GetLockEmfVal(float fLockEmf)
+        {
+            return GetTickIdxByValue("Cfg_PtLockEmf", fLockEmf);
+        }
+
+        private byte GetTickIdxByValue(string strName, float fValue)
+        {
+            System.Windows.Media.DoubleCollection ticks = (System.Windows.Media.DoubleCollection)FindResource(strName);
+            for (int i = 0; i < ticks.Count; i++)
+            {
+                if ((float)ticks[i] == fValue)
+                    return (byte)i;
+            }
+            return 0;
+        }
+
         private byte GetRevBrakeSpeed( byte byRevBrakeSpeed)
         {
             byte byRet = 0;

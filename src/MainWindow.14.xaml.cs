@@ -17,6 +17,8 @@ using DllDebuggerAPI;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using Microsoft.Win32;
+using HorizontalAlignment = System.Windows.HorizontalAlignment;
+using VerticalAlignment = System.Windows.VerticalAlignment;
 
 namespace TelviLix
 {

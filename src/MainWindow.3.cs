@@ -6,13 +6,6 @@ namespace TelviLix
     public partial class MainWindow
     {
         /// <summary>
-        /// 1 after a file's settings are shown, 0 after defaults are loaded.
-        /// </summary>
-        private byte m_byIsLoadDefault;
-
-        private bool m_isInCommand;
-        
-        /// <summary>
         /// Each of these four settings is shown as a pair of radio buttons. A value of 0 selects
         /// the "0" button and any other value selects the "1" button.
         /// </summary>
@@ -378,6 +371,39 @@ namespace TelviLix
             ConverUIToParam();
             return true;
         }
+
+        /// <summary>
+        /// A fresh parameter set holding the defaults; a field not set here is 0. The texts that
+        /// the edit boxes restore after invalid input while defaults are shown (the TextBox_* and
+        /// Cfg_* resources) are the same values.
+        /// </summary>
+        private void Init2DefaultConfig()
+        {
+            m_sMotorParamCfg = new ParamStructureDef();
+            m_sMotorParamCfg.m_sMotorParamHwCfg.byJiDuiShu = 4;
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fDianZu = 1;
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fDianGan = 0.001f;
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fFanDianDongShi = 1;
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fCaiYangDDianZu = 0.1f;
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fRV = 10;
+            m_sMotorParamCfg.m_sFocParamCfg.wFreqBase = 1000;
+            m_sMotorParamCfg.m_sFocParamCfg.wEbw = 100;
+            m_sMotorParamCfg.m_sFocParamCfg.fAtoBw = 100;
+            m_sMotorParamCfg.m_sStartCfg.byControlMode = 2;
+            m_sMotorParamCfg.m_sStartCfg.fStartCurrent = 1;
+            m_sMotorParamCfg.m_sRunCfg.fDqKp = 1;
+            m_sMotorParamCfg.m_sRunCfg.fDqKi = 0.1f;
+            m_sMotorParamCfg.m_sRunCfg.fWKp = 1;
+            m_sMotorParamCfg.m_sRunCfg.fWKi = 0.1f;
+            m_sMotorParamCfg.m_sWindHandleCfg.byRsdMode = 1;
+            m_sMotorParamCfg.m_sWindHandleCfg.dStaticSpeed = 1;
+            m_sMotorParamCfg.m_sProtectCfg.wLocMaxSpeed = 100;
+            m_sMotorParamCfg.m_sTargetSpdCurve.byPreCtrlMode = 2;
+            m_sMotorParamCfg.m_sTargetSpdCurve.wMaxSpeed = 1000;
+            m_sMotorParamCfg.m_sTargetSpdCurve.fMaxCurrent = 1;
+            m_sMotorParamCfg.m_sTargetSpdCurve.fMaxPower = 10;
+            m_sMotorParamCfg.m_sHallParamCfg.fHallLockSel = 0.0625f;
+        }
         /// <summary>
         /// Returns 1 when there is no config object; otherwise returns SaveConfig's own result,
         /// where 0 means saved.
@@ -422,9 +448,34 @@ namespace TelviLix
             m_bReload = reload;
         }
 
+        /// <summary>
+        /// The Config button: the dialog hands over the sensor mode and circuit type through the
+        /// two methods above, and the window then applies them.
+        /// </summary>
+        private void btnConfig_Click(object sender, RoutedEventArgs e)
+        {
+            spWindow.Owner = this;
+            spWindow.ShowDialog();
+            CircuitTypeParamDisplay(this.m_i16SensorMode, this.m_byCircuitType);
+        }
+
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
            
+        }
+
+        /// <summary>
+        /// Marked handled, so a radio button or check box that takes the focus does not scroll the
+        /// page to itself.
+        /// </summary>
+        private void RadioButton_Handler(object sender, RequestBringIntoViewEventArgs e)
+        {
+            e.Handled = true;
+        }
+
+        private void CheckBox_Handler(object sender, RequestBringIntoViewEventArgs e)
+        {
+            e.Handled = true;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -631,6 +632,157 @@ namespace TelviLix
             HandleSet6ParamDisplay();
 
             return 0;
+        }
+
+        /// <summary>
+        /// Reads the screen back into m_sMotorParamCfg, the inverse of HandleParamDisplay, for the
+        /// settings whose controls have no handler that stores them on change. Each edit box holds
+        /// checked text, because its LostFocus handler restores an invalid entry.
+        /// </summary>
+        private void ConverUIToParam()
+        {
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fDianZu = float.Parse(textBox_DianZu.Text);
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fDianGan = float.Parse(textBox_DianGan.Text);
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fFanDianDongShi = float.Parse(textBox_FanDianDongShi.Text);
+            m_sMotorParamCfg.m_sMotorParamHwCfg.fCaiYangDDianZu = float.Parse(textBox_CaiYandDianZu.Text);
+
+            m_sMotorParamCfg.m_sFocParamCfg.byPllSmoEn = GetCheckedIdx(radioButton_PllSmo_Dis, radioButton_PllSmo_En);
+            m_sMotorParamCfg.m_sFocParamCfg.byStaPllEn = GetCheckedIdx(radioButton_StaPll_Dis, radioButton_StaPll_En);
+            m_sMotorParamCfg.m_sFocParamCfg.bySeg7En = (byte)cmb_SegEn.SelectedIndex;
+            m_sMotorParamCfg.m_sFocParamCfg.byAtanEn = GetCheckedIdx(radioButton_Atan_Dis, radioButton_Atan_En);
+            m_sMotorParamCfg.m_sFocParamCfg.bySampleTime = byte.Parse(txtBlock_SampleTime.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.bySpdBw = byte.Parse(txtBlock_SpdBw.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.byEbwMode = byte.Parse(txtBlock_EBwMode.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.fLeadAngleSet = float.Parse(txtBlock_LeadAngle.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.byEkNum = byte.Parse(txtBlock_EKNum.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.byTSMIN = byte.Parse(txtBlock_TSMIN.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.fDTSEL = float.Parse(txtBlock_DTSEL.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.byKSILDE = byte.Parse(txtBlock_KSILDE.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.wEbw = ushort.Parse(textBox_EBw.Text);
+            m_sMotorParamCfg.m_sFocParamCfg.fAtoBw = float.Parse(textBox_AtoBw.Text);
+
+            m_sMotorParamCfg.m_sIpdAlignCfg.byRPD10 = GetCheckedIdx(radioBtn_RPD10_6us, radioBtn_RPD10_4us);
+            m_sMotorParamCfg.m_sIpdAlignCfg.byRPD11 = GetCheckedIdx(radioBtn_RPD11_2us, radioBtn_RPD11_4us);
+            m_sMotorParamCfg.m_sIpdAlignCfg.byRPD123_2 = byte.Parse(textBlock_RPD12.Text);
+            m_sMotorParamCfg.m_sIpdAlignCfg.byRPD20 = GetCheckedIdx(radioBtn_RPD20_6us, radioBtn_RPD20_4us);
+            m_sMotorParamCfg.m_sIpdAlignCfg.byRPD21 = byte.Parse(textBlock_RPD21.Text);
+
+            m_sMotorParamCfg.m_sStartCfg.fStartCurrent = float.Parse(textBox_StartCurrent.Text);
+            m_sMotorParamCfg.m_sStartCfg.byFocEfreqAccx = byte.Parse(textBlock_EFreQAcc.Text);
+            m_sMotorParamCfg.m_sStartCfg.fFocEfreqMinx = float.Parse(textBlock_EFreQMin.Text);
+            m_sMotorParamCfg.m_sStartCfg.byCloSpeed = GetCheckedIdx(radioButton_CloSpeed_1x, radioButton_CloSpeed_2x, radioButton_CloSpeed_4x, radioButton_CloSpeed_0x);
+            m_sMotorParamCfg.m_sStartCfg.byFocEfreqHold = GetCheckedIdx(radioButton_EFreQHold_1x, radioButton_EFreQHold_2x, radioButton_EFreQHold_4x, radioButton_EFreQHold_8x);
+
+            m_sMotorParamCfg.m_sRunCfg.byStaIncTime = GetCheckedIdx(radioButton_StaIncTime_1s, radioButton_StaIncTime_2s, radioButton_StaIncTime_4s, radioButton_StaIncTime_6s);
+            m_sMotorParamCfg.m_sRunCfg.byStbInc = byte.Parse(textBlock_StbInc.Text);
+            m_sMotorParamCfg.m_sRunCfg.byStaInc = byte.Parse(textBlock_StaInc.Text);
+            m_sMotorParamCfg.m_sRunCfg.fDqKp = float.Parse(textBox_DQKp.Text);
+            m_sMotorParamCfg.m_sRunCfg.fDqKi = float.Parse(textBox_DQKi.Text);
+            m_sMotorParamCfg.m_sRunCfg.fWKp = float.Parse(textBox_WKp.Text);
+            m_sMotorParamCfg.m_sRunCfg.fWKi = float.Parse(textBox_WKi.Text);
+            // The same two buttons show the clock-based or the counter-based hysteresis.
+            if (m_sMotorParamCfg.m_sOhterCfg.bySpdCtrlMd == 3)
+                m_sMotorParamCfg.m_sRunCfg.byPwmOnoffhysClk = GetCheckedIdx(radioButton_PwmOnOffhys0, radioButton_PwmOnOffhys1);
+            else
+                m_sMotorParamCfg.m_sRunCfg.byPwmOnoffhys = GetCheckedIdx(radioButton_PwmOnOffhys0, radioButton_PwmOnOffhys1);
+            m_sMotorParamCfg.m_sRunCfg.byTBlock = (byte)slider_tblock.Value;
+            m_sMotorParamCfg.m_sRunCfg.byGliBlkEn = GetCheckedIdx(radioBtn_GliBlkEn0, radioBtn_GliBlkEn1);
+            m_sMotorParamCfg.m_sRunCfg.byLowSpdEn = GetCheckedIdx(radioBtn_LowSpdEn0, radioBtn_LowSpdEn1);
+            m_sMotorParamCfg.m_sRunCfg.byPwmFltEn = GetCheckedIdx(radioBtn_PwmFltEn0, radioBtn_PwmFltEn1);
+            m_sMotorParamCfg.m_sRunCfg.byItripSrc = GetCheckedIdx(radioBtn_ItripSrc0, radioBtn_ItripSrc1);
+
+            m_sMotorParamCfg.m_sWindHandleCfg.byRsdMode = (byte)comboBox_RSDMode.SelectedIndex;
+            m_sMotorParamCfg.m_sWindHandleCfg.dStaticSpeed = double.Parse(textBlock_StaticSpeed.Text);
+            m_sMotorParamCfg.m_sWindHandleCfg.byForwardStaSpeed = GetCheckedIdx(radioBtn_ForwardStaSpeed_1x, radioBtn_ForwardStaSpeed_2x, radioBtn_ForwardStaSpeed_4x, radioBtn_ForwardStaSpeed_8x);
+
+            m_sMotorParamCfg.m_sProtectCfg.byLock0 = GetCheckedIdx(radioBtn_Lock0Dis, radioBtn_Lock0En);
+            m_sMotorParamCfg.m_sProtectCfg.byLock1 = GetCheckedIdx(radioBtn_Lock1Dis, radioBtn_Lock1En);
+            m_sMotorParamCfg.m_sProtectCfg.byLock2 = GetCheckedIdx(radioBtn_Lock2Dis, radioBtn_Lock2En);
+            m_sMotorParamCfg.m_sProtectCfg.byLossPhaseEn = GetCheckedIdx(radioBtn_LossPhaseDis, radioBtn_LossPhaseEn);
+            m_sMotorParamCfg.m_sProtectCfg.wLockMinSpeed = uint.Parse(textBox_LockMinSpeed.Text);
+            m_sMotorParamCfg.m_sProtectCfg.wLocMaxSpeed = uint.Parse(textBox_LockMaxSpeed.Text);
+            m_sMotorParamCfg.m_sProtectCfg.fLpNorhCurrent = float.Parse(textBox_LPNorhCur.Text);
+            m_sMotorParamCfg.m_sProtectCfg.byLockEmfThd = byte.Parse(textBlock_LockEmfThd.Text);
+            m_sMotorParamCfg.m_sProtectCfg.fLockEmf = float.Parse(TextBox_LockEmf.Text);
+
+            m_sMotorParamCfg.m_sOhterCfg.byQuickSta = GetCheckedIdx(radioBtn_QuickStaDis, radioBtn_QuickStaEn);
+            m_sMotorParamCfg.m_sOhterCfg.byFgIdleSet = GetCheckedIdx(radioBtn_FgIdleSetDis, radioBtn_FgIdleSetEn);
+
+            m_sMotorParamCfg.m_sExtendCfg.bySpeedVSet = (byte)comboBox_SpeedVSet.SelectedIndex;
+            m_sMotorParamCfg.m_sExtendCfg.wLimitSpeed = uint.Parse(textBox_LimitSpeed.Text);
+            m_sMotorParamCfg.m_sExtendCfg.byAddr_BC = Convert.ToByte(textBox_RegBC.Text, 16);
+            m_sMotorParamCfg.m_sExtendCfg.byAddr_BD = Convert.ToByte(textBox_RegBD.Text, 16);
+            m_sMotorParamCfg.m_sExtendCfg.byFgTimeSel = GetCheckedIdx(radioBtn_04s, radioBtn_08s, radioBtn_12s, radioBtn_16s);
+
+            m_sMotorParamCfg.m_sTargetSpdCurve.byPreCtrlMode = m_byPreCtrlMode;
+
+            m_sMotorParamCfg.m_sUserStatusInfoCfg.bySpdCtrl = byte.Parse(textBox_SpdCtrl.Text);
+            m_sMotorParamCfg.m_sUserStatusInfoCfg.byDbgMd = GetCheckedIdx(radioBtn_dbgmd0, radioBtn_dbgmd1, radioBtn_dbgmd2, radioBtn_dbgmd3);
+            m_sMotorParamCfg.m_sUserStatusInfoCfg.byMotorDir = GetCheckedIdx(radioBtn_MotorDirDis, radioBtn_MotorDirEn);
+            m_sMotorParamCfg.m_sUserStatusInfoCfg.byPwmEn = GetCheckedIdx(radioBtn_PwmDis, radioBtn_PwmEn);
+            m_sMotorParamCfg.m_sUserStatusInfoCfg.UID1 = Convert.ToByte(textBox_UID1.Text, 16);
+
+            m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuty = byte.Parse(textBox_StartDuty.Text);
+            m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuration = byte.Parse(textBox_StartDurationTime.Text);
+            m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuty = byte.Parse(textBox_StopDuty.Text);
+            m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuration = byte.Parse(textBox_StopDurationTime.Text);
+            m_sMotorParamCfg.m_sOnOffTestCfg.wTotalSetCnt = ushort.Parse(textBox_TotalOnOffCnt.Text);
+
+            // The groups that m_clsDlgItemSet45 shows.
+            m_sMotorParamCfg.m_sHallParamCfg.byHall0RevEn = GetCheckedIdx(radioBtn_Hall0RevDis, radioBtn_Hall0RevEn);
+            m_sMotorParamCfg.m_sHallParamCfg.byHall1RevEn = GetCheckedIdx(radioBtn_Hall1RevDis, radioBtn_Hall1RevEn);
+            m_sMotorParamCfg.m_sHallParamCfg.byHall2RevEn = GetCheckedIdx(radioBtn_Hall2RevDis, radioBtn_Hall2RevEn);
+            m_sMotorParamCfg.m_sHallParamCfg.byHallForMd = GetCheckedIdx(radioBtn_HallForMdDis, radioBtn_HallForMDEn);
+            m_sMotorParamCfg.m_sHallParamCfg.byHallStaMd = GetCheckedIdx(radioBtn_HallStaMdDis, radioBtn_HallStaMdEn);
+            m_sMotorParamCfg.m_sHallParamCfg.byHallPllEn = GetCheckedIdx(radioBtn_HallPllDis, radioBtn_HallPllEn);
+            m_sMotorParamCfg.m_sHallParamCfg.byHallSvMd = GetCheckedIdx(radioBtn_HallSvMdDis, radioBtn_HallSvMdEn);
+            m_sMotorParamCfg.m_sHallLAMfpCfg.byMfpEn = GetCheckedIdx(radioBtn_MfpDis, radioBtn_MfpEn);
+            m_sMotorParamCfg.m_sHallLAMfpCfg.fMfpEk3 = float.Parse(textBox_MfpEk3.Text);
+            m_sMotorParamCfg.m_sHallLAMfpCfg.byRdsPu = GetCheckedIdx(radioBtn_RdsPu0, radioBtn_RdsPu1);
+            m_sMotorParamCfg.m_sHallLAMfpCfg.byOuvpThr = GetCheckedIdx(radioBtn_OuvpThr0, radioBtn_OuvpThr1);
+            m_sMotorParamCfg.m_sOtherParamS5Cfg.byEtcEn = GetCheckedIdx(radioBtn_EtcEn0, radioBtn_EtcEn1);
+            m_sMotorParamCfg.m_sOtherParamS5Cfg.byPwrFltSel = GetCheckedIdx(radioBtn_PwrFltSel0, radioBtn_PwrFltSel1, radioBtn_PwrFltSel2, radioBtn_PwrFltSel3);
+            m_sMotorParamCfg.m_sOtherParamS5Cfg.byITripRe = GetCheckedIdx(radioBtn_IripRe0, radioBtn_IripRe1);
+            m_sMotorParamCfg.m_sOtherParamS5Cfg.byOcpSel = GetCheckedIdx(radioBtn_OcpSel0, radioBtn_OcpSel1, radioBtn_OcpSel2, radioBtn_OcpSel3);
+            m_sMotorParamCfg.m_sOtherParamS5Cfg.byOcpMod = GetCheckedIdx(radioBtn_OcpMod0, radioBtn_OcpMod1);
+            m_sMotorParamCfg.m_sOtherParamS5Cfg.byDirInv = GetCheckedIdx(radioBtn_DirInv0, radioBtn_DirInv1);
+            m_sMotorParamCfg.m_sOtherParamS5Cfg.byDirEn0 = GetCheckedIdx(radioBtn_DirEn00, radioBtn_DirEn01);
+        }
+
+        /// <summary>
+        /// Position of the checked button of a group, as the display numbers them; 0 when none is
+        /// checked.
+        /// </summary>
+        private byte GetCheckedIdx(params RadioButton[] aRadioBtn)
+        {
+            return (byte)Math.Max(Array.FindIndex(aRadioBtn, radioBtn => radioBtn.IsChecked == true), 0);
+        }
+
+        /// <summary>
+        /// Ticks from the DoubleCollection resource of that name (App.xaml).
+        /// </summary>
+        private void InitSliderTicks(Slider slider, string strName)
+        {
+            InitSliderTicks(slider, (DoubleCollection)FindResource(strName));
+        }
+
+        /// <summary>
+        /// The slider runs from the first tick to the last and stops only on ticks.
+        /// </summary>
+        public void InitSliderTicks(Slider slider, DoubleCollection ticks)
+        {
+            slider.Ticks = ticks;
+            slider.Minimum = ticks[0];
+            slider.Maximum = ticks[ticks.Count - 1];
+            slider.IsSnapToTickEnabled = true;
+        }
+
+        private void InitSliderTicks(Slider slider, int iMin, int iMax, int iTickFrequency)
+        {
+            slider.Minimum = iMin;
+            slider.Maximum = iMax;
+            slider.TickFrequency = iTickFrequency;
+            slider.IsSnapToTickEnabled = true;
         }
     }
 }

@@ -17,45 +17,7 @@ namespace TelviLix
     /// </summary>
     public partial class MainWindow : Window
     {
-        [DllImport("kernel32.dll",CharSet = CharSet.Auto)]
-        public static extern void OutputDebugString(string message);
-
-        /// <summary>
-        /// Holds one bit per byte. The copy loops read offsets up to 875 of these 896 entries.
-        /// </summary>
-        public byte[] m_byWEfuseBitArr = new byte[896];
-        public byte[] m_byREfuseBitArr = new byte[896];
-        /// <summary>
-        /// The 1024 entries hold 128 bytes unpacked eight bits each.
-        /// </summary>
-        public byte[] m_byAdminREfuseBitArr = new byte[1024];
-
-        private DllDebuggerAPI.S_PreReg sPreReg = new DllDebuggerAPI.S_PreReg();
-        private DllDebuggerAPI.S_PreReg sPreRReg = new DllDebuggerAPI.S_PreReg();
-        private DispatcherTimer Downloadtimer;
-        private DateTime dtBeginTime;
-        private DateTime dtEndTime;
-        /// <summary>
-        /// 1 means m_sMotorParamCfg holds loaded values to fall back on when a text box entry is
-        /// rejected.
-        /// </summary>
-        private byte m_byIsLoadDefault = 0;
         public ParamStructureDef m_sMotorParamCfg { get; set; }
-
-        public ushort m_wTgtSrcVal; //当前产品ID
-        /// <summary>
-        /// Set to 0 before a download, 1 on a CRC pass and 2 on a CRC fail. Downloadtimer_Tick
-        /// paints the verify lamp from it.
-        /// </summary>
-        ushort m_wDownloadFlag = 0;
-        uint m_dwPassCnt = 0;
-        uint m_dwFailCnt = 0;
-        uint m_dwTotalCnt = 0;
-        /// <summary>
-        /// 1 selects m_byWEfuseBitArr and 2 selects m_byREfuseBitArr as the data source for every
-        /// copy loop in the download. Any other value leaves the cache entries unfilled.
-        /// </summary>
-        byte m_byWriteBufSrcMode = 0;   //bit0: 写入模式1 直接写入从txt导入的值  
 
         #region editbox check
 

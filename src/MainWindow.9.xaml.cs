@@ -265,6 +265,24 @@ namespace TelviLix
             return 0;
         }
 
+        /// <summary>
+        /// Enables the controls whose values the chosen mode packs into the registers: duty and
+        /// time for modes 0 and 1, RPD10, RPD11 and RPD12 for 2 and 3, RPD12 and RPD21 for 4.
+        /// </summary>
+        private void HandleAlignDisplay(byte byRpdAlignEn)
+        {
+            bool bAlign = byRpdAlignEn < 2;
+            bool bRpd1 = byRpdAlignEn == 2 || byRpdAlignEn == 3;
+            slider_AlignDuty.IsEnabled = bAlign;
+            slider_AlignTime.IsEnabled = bAlign;
+            radioBtn_RPD10_6us.IsEnabled = bRpd1;
+            radioBtn_RPD10_4us.IsEnabled = bRpd1;
+            radioBtn_RPD11_2us.IsEnabled = bRpd1;
+            radioBtn_RPD11_4us.IsEnabled = bRpd1;
+            slider_RPD12.IsEnabled = byRpdAlignEn >= 2;
+            slider_RPD21.IsEnabled = byRpdAlignEn == 4;
+        }
+
         //slider
         //xmax
         private void slider_XMax_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)

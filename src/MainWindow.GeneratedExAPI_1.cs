@@ -59,6 +59,11 @@ namespace TelviLix
             CloseWindowFun();
         }
 
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            CloseWindowFun();
+        }
+
         private void CloseWindowFun()
         {
             try

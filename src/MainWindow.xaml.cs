@@ -24,6 +24,7 @@ using CheckBox = System.Windows.Controls.CheckBox;
 using ComboBox = System.Windows.Controls.ComboBox;
 using FileDialog = Microsoft.Win32.FileDialog;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
+using VerticalAlignment = System.Windows.VerticalAlignment;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using Label = System.Windows.Controls.Label;
 using TabControl = System.Windows.Controls.TabControl;
@@ -338,12 +339,6 @@ namespace TelviLix
             InitDownloadHShow((bool)checkBox_EnableWritingMode.IsChecked);
 
             return true;
-        }
-
-        public ParamStructureDef m_sMotorParamCfg
-        {
-            get { return n; }
-            set { n = value; }
         }
 
         /// <summary>
