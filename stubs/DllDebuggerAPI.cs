@@ -49,6 +49,7 @@ namespace TelviLix
         private const string DEV_SN = "DBGBOX-SIM-0001";
         private const int MTP_BITS = 1024;
         private const int SPEED_STEP_PER_MS = 16;       // 0 to full scale (32768) in about 2 s
+        private const int BRAKE_STEP_PER_MS = 256;      // full scale to 0 in about 130 ms
         private const byte CHIP_ADDR = 0x2A;            // the chip's 7-bit slave id at power-up
 
         private static readonly object s_oLock = new object();
@@ -250,18 +251,20 @@ namespace TelviLix
             }
         }
 
-        // The motor runs up or down towards half the speed-control word (0..32767) at a fixed
-        // rate, using the time since the last status read.
+        // The motor runs up towards half the speed-control word (0..32767) at a fixed rate and
+        // brakes down to it faster, using the time since the last status read. A brake from full
+        // speed ends within the 200 ms the window waits after cancelling the poller, so a status
+        // read after a Stop finds the motor idle.
         private static void UpdateMotor()
         {
             int i32Now = Environment.TickCount;
-            int i32Step = (int)Math.Min((long)(i32Now - s_i32LastTick) * SPEED_STEP_PER_MS, 32768);
+            int i32Ms = Math.Min(i32Now - s_i32LastTick, 10000);
             s_i32LastTick = i32Now;
             int i32Target = ((s_byReg[0x02] << 8) | s_byReg[0x03]) >> 1;
             if (s_i32Speed < i32Target)
-                s_i32Speed = Math.Min(i32Target, s_i32Speed + i32Step);
+                s_i32Speed = Math.Min(i32Target, s_i32Speed + i32Ms * SPEED_STEP_PER_MS);
             else
-                s_i32Speed = Math.Max(i32Target, s_i32Speed - i32Step);
+                s_i32Speed = Math.Max(i32Target, s_i32Speed - i32Ms * BRAKE_STEP_PER_MS);
             s_wTheta = (ushort)(s_wTheta + s_i32Speed);
 
             if (i32Target == 0)
