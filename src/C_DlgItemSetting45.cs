@@ -23,6 +23,13 @@ namespace TelviLix
 
         private MainWindow m_mainWindow;
 
+        /// <summary>
+        /// byCmp0ModSel as loaded or defaulted. The window's SMP mode combo, which its display sets
+        /// before these controls, resets byCmp0ModSel through the comparator combo's handler, so the
+        /// comparator combo is shown from here.
+        /// </summary>
+        public byte m_byCmp0ModSel;
+
         public C_DlgItemSetting45()
         {
             m_mainWindow = (MainWindow)Application.Current.MainWindow;
@@ -84,7 +91,7 @@ namespace TelviLix
             CheckRadioByValue(sS5.byOcpMod, m_mainWindow.radioBtn_OcpMod0, m_mainWindow.radioBtn_OcpMod1);
             m_mainWindow.textBox_OcpDa.Text = sS5.byOcpDa.ToString();
             m_mainWindow.ShowOcpDaVoltage();
-            m_mainWindow.comboBox_CmpModeSel.SelectedIndex = sS5.byCmp0ModSel;
+            m_mainWindow.comboBox_CmpModeSel.SelectedIndex = m_byCmp0ModSel;
             CheckRadioByValue(sS5.byDirInv, m_mainWindow.radioBtn_DirInv0, m_mainWindow.radioBtn_DirInv1);
             CheckRadioByValue(sS5.byDirEn0, m_mainWindow.radioBtn_DirEn00, m_mainWindow.radioBtn_DirEn01);
             CheckRadioByValue(sS5.byUdcBwEn, m_mainWindow.radioBtn_udcBwDis, m_mainWindow.radioBtn_udcBwEn);
@@ -132,6 +139,7 @@ namespace TelviLix
             sMotorParamCfg.m_sHallParamCfg = GetGroupFromCfg(sMotorParamCfg.m_sHallParamCfg);
             sMotorParamCfg.m_sHallLAMfpCfg = GetGroupFromCfg(sMotorParamCfg.m_sHallLAMfpCfg);
             sMotorParamCfg.m_sOtherParamS5Cfg = GetGroupFromCfg(sMotorParamCfg.m_sOtherParamS5Cfg);
+            m_byCmp0ModSel = sMotorParamCfg.m_sOtherParamS5Cfg.byCmp0ModSel;
         }
 
         private T GetGroupFromCfg<T>(T sGroup)

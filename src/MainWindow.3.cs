@@ -27,6 +27,9 @@ namespace TelviLix
                 radioBtn_OtpDis0.IsChecked = true;
             else
                 radioBtn_OtpDis1.IsChecked = true;
+            // The bindings under tabControl1 read m_paramClass again, as the constructor does.
+            SetParamBinding(null);
+            SetParamBinding(m_paramClass);
         }
 
 
@@ -403,6 +406,8 @@ namespace TelviLix
             m_sMotorParamCfg.m_sTargetSpdCurve.fMaxCurrent = 1;
             m_sMotorParamCfg.m_sTargetSpdCurve.fMaxPower = 10;
             m_sMotorParamCfg.m_sHallParamCfg.fHallLockSel = 0.0625f;
+            // 8 is what the SMP mode handler picks for the default mode 0.
+            m_clsDlgItemSet45.m_byCmp0ModSel = m_sMotorParamCfg.m_sOtherParamS5Cfg.byCmp0ModSel = 8;
         }
         /// <summary>
         /// Returns 1 when there is no config object; otherwise returns SaveConfig's own result,
@@ -565,7 +570,8 @@ namespace TelviLix
                 MessageBox.Show("please connect device..." ,"Warning", MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.OK);
                 return;
             }
-           
+
+            m_eBtnOptType = E_BtnOptType.eBtn_OPT_DEBUG;
             ret = this.ExecuteDebugOperation();
         }
         private void MenuStop_Click(object sender, RoutedEventArgs e)
@@ -576,6 +582,7 @@ namespace TelviLix
                 MessageBox.Show("please connect device...", "Warning", MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.OK);
                 return;
             }
+            m_eBtnOptType = E_BtnOptType.eBtn_OPT_STOP;
             this.ExecuteStopOperation();
         }
          

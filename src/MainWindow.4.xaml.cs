@@ -641,6 +641,12 @@ namespace TelviLix
         /// </summary>
         private void ConverUIToParam()
         {
+            // The toolbar and the menu are focus scopes of their own: clicking them leaves the focus
+            // in the edit box being typed in, so its LostFocus check and store run here.
+            TextBox textBoxFocused = System.Windows.Input.FocusManager.GetFocusedElement(this) as TextBox;
+            if (textBoxFocused != null)
+                textBoxFocused.RaiseEvent(new RoutedEventArgs(LostFocusEvent));
+
             m_sMotorParamCfg.m_sMotorParamHwCfg.fDianZu = float.Parse(textBox_DianZu.Text);
             m_sMotorParamCfg.m_sMotorParamHwCfg.fDianGan = float.Parse(textBox_DianGan.Text);
             m_sMotorParamCfg.m_sMotorParamHwCfg.fFanDianDongShi = float.Parse(textBox_FanDianDongShi.Text);
@@ -703,7 +709,7 @@ namespace TelviLix
             m_sMotorParamCfg.m_sProtectCfg.wLocMaxSpeed = uint.Parse(textBox_LockMaxSpeed.Text);
             m_sMotorParamCfg.m_sProtectCfg.fLpNorhCurrent = float.Parse(textBox_LPNorhCur.Text);
             m_sMotorParamCfg.m_sProtectCfg.byLockEmfThd = byte.Parse(textBlock_LockEmfThd.Text);
-            m_sMotorParamCfg.m_sProtectCfg.fLockEmf = float.Parse(TextBox_LockEmf.Text);
+            m_sMotorParamCfg.m_sProtectCfg.fLockEmf = (float)slider_LockEmf.Value;
 
             m_sMotorParamCfg.m_sOhterCfg.byQuickSta = GetCheckedIdx(radioBtn_QuickStaDis, radioBtn_QuickStaEn);
             m_sMotorParamCfg.m_sOhterCfg.byFgIdleSet = GetCheckedIdx(radioBtn_FgIdleSetDis, radioBtn_FgIdleSetEn);

@@ -195,7 +195,7 @@ namespace TelviLix
                 }
 
                 nRet = DllDebuggerAPI.DLL_FT8215CmdPassThrough(0, ref sPreCcfgReg);
-                if (!bResult)
+                if (nRet != 0)
                 {
                     nRet = 2;
                     break;

@@ -485,7 +485,7 @@ namespace TelviLix
                 groupBox_mortorHwParam.Header.ToString();
             }
             else if (displayName == "Function" || displayName == "RSD" || displayName == "RPD & Align"
-                || displayName == "FG & RD" || displayName == "SpeedCtrl")
+                || displayName == "FG & RD" || displayName == "SpeedCtrl" || displayName == "Align")
             {
                 tabControl1.SelectedIndex = 2;
             }
@@ -500,7 +500,8 @@ namespace TelviLix
                 // Hall nodes also leave the current tab unchanged.
                 return;
             }
-            else if (displayName == "Protect&Other" || displayName == "Protection" || displayName == "Other Cfg")
+            else if (displayName == "Protect&Other" || displayName == "Protection" || displayName == "Other Cfg"
+                || displayName == "FG" || displayName == "Other")
             {
                 tabControl1.SelectedIndex = 4;
             }
@@ -514,8 +515,7 @@ namespace TelviLix
             }
             else
             {
-                // Every name not listed above lands here, including Download and the sensorless
-                // nodes Align, FG and Other.
+                // Every name not listed above lands here, including Download.
                 tabControl1.SelectedIndex = 7;
             }
         }
