@@ -80,12 +80,29 @@ namespace TelviLix
         protected override void OnRender(DrawingContext dc)
         {
             PointCollection pts = GetCurvePoints();
-            int iCols = DrawingConstants.Columms;
             double dLeft = Padding.Left;
             double dBottom = ActualHeight - Padding.Bottom;
             double dRight = dLeft + m_dXMax * m_dScale;
             double dTop = dBottom - m_dYMax * m_dScale;
-            Pen penDash = DashPen.Clone();
+            DrawFrame(dc, this, DashPen, AxisPen, new Typeface(FontFamily, FontStyle, FontWeight, FontStretch), FontSize,
+                TextColor, dLeft, dRight, dTop, dBottom, m_dXMax, m_dYMax, XUnit, YUnit);
+
+            for (int i = 0; i < pts.Count - 1; i++)
+            {
+                dc.DrawLine(PolyPen, pts[i], pts[i + 1]);
+            }
+        }
+
+        /// <summary>
+        /// Draws the dashed grid with a value label on every other line, the last carrying the
+        /// unit, and the two axes, for a frame whose axes run from 0 to dXMax and dYMax. The control
+        /// curve element draws its frame the same way.
+        /// </summary>
+        internal static void DrawFrame(DrawingContext dc, Visual visual, Pen penGrid, Pen penAxis, Typeface typeface, double dFontSize,
+            Brush textColor, double dLeft, double dRight, double dTop, double dBottom, double dXMax, double dYMax, string strXUnit, string strYUnit)
+        {
+            int iCols = DrawingConstants.Columms;
+            Pen penDash = penGrid.Clone();
 
             penDash.DashStyle = DashStyles.Dash;
             for (int i = 0; i <= iCols; i++)
@@ -95,22 +112,20 @@ namespace TelviLix
 
                 dc.DrawLine(penDash, new Point(dX, dTop), new Point(dX, dBottom));
                 dc.DrawLine(penDash, new Point(dLeft, dY), new Point(dRight, dY));
-                // Every other line is labelled; the last label carries the unit.
                 if (i % 2 == 0)
                 {
-                    string strXUnit = (i == iCols) ? XUnit : "";
-                    string strYUnit = (i == iCols) ? YUnit : "";
-                    DrawLabel(dc, (m_dXMax * i / iCols).ToString("0.##") + strXUnit, dX, dBottom + 2, 0.5, 0);
-                    DrawLabel(dc, (m_dYMax * i / iCols).ToString("0.##") + strYUnit, dLeft - 4, dY, 1, 0.5);
+                    string strX = (dXMax * i / iCols).ToString("0.##") + ((i == iCols) ? strXUnit : "");
+                    string strY = (dYMax * i / iCols).ToString("0.##") + ((i == iCols) ? strYUnit : "");
+                    FormattedText textX = new FormattedText(strX, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface,
+                        dFontSize, textColor, VisualTreeHelper.GetDpi(visual).PixelsPerDip);
+                    FormattedText textY = new FormattedText(strY, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, typeface,
+                        dFontSize, textColor, VisualTreeHelper.GetDpi(visual).PixelsPerDip);
+                    dc.DrawText(textX, new Point(dX - textX.Width / 2, dBottom + 2));
+                    dc.DrawText(textY, new Point(dLeft - 4 - textY.Width, dY - textY.Height / 2));
                 }
             }
-            dc.DrawLine(AxisPen, new Point(Snap(dLeft), Snap(dBottom)), new Point(Snap(dRight), Snap(dBottom)));
-            dc.DrawLine(AxisPen, new Point(Snap(dLeft), Snap(dBottom)), new Point(Snap(dLeft), Snap(dTop)));
-
-            for (int i = 0; i < pts.Count - 1; i++)
-            {
-                dc.DrawLine(PolyPen, pts[i], pts[i + 1]);
-            }
+            dc.DrawLine(penAxis, new Point(Snap(dLeft), Snap(dBottom)), new Point(Snap(dRight), Snap(dBottom)));
+            dc.DrawLine(penAxis, new Point(Snap(dLeft), Snap(dBottom)), new Point(Snap(dLeft), Snap(dTop)));
         }
 
         /// <summary>
@@ -119,17 +134,6 @@ namespace TelviLix
         private static double Snap(double dValue)
         {
             return Math.Round(dValue) + DrawingConstants.HalfOfPenThickness;
-        }
-
-        /// <summary>
-        /// Draws the text at (dX, dY) shifted left and up by the given fractions of its size.
-        /// </summary>
-        private void DrawLabel(DrawingContext dc, string strText, double dX, double dY, double dAlignX, double dAlignY)
-        {
-            FormattedText text = new FormattedText(strText, CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
-                new Typeface(FontFamily, FontStyle, FontWeight, FontStretch), FontSize, TextColor,
-                VisualTreeHelper.GetDpi(this).PixelsPerDip);
-            dc.DrawText(text, new Point(dX - text.Width * dAlignX, dY - text.Height * dAlignY));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
@@ -84,7 +83,6 @@ namespace TelviLix
             float fYMax = (fStopVLowVRangeMax > 0) ? fStopVLowVRangeMax : m_fFlY;
             double dScaleX = (RIGHT - dLeft) / m_fXFullScale;
             double dScaleY = (fYMax > 0) ? (BOTTOM - TOP) / fYMax : 0;
-            int iCols = DrawingConstants.Columms;
             int iCount = m_iPointCount;
             Pen penAxis = new Pen(Brushes.Yellow, DrawingConstants.PenThickness);
             Pen penDash = new Pen(Brushes.LightGray, DrawingConstants.PenThickness);
@@ -97,22 +95,8 @@ namespace TelviLix
                 pMainWnd.flYMax = (float)TOP;
             }
 
-            penDash.DashStyle = DashStyles.Dash;
-            for (int i = 0; i <= iCols; i++)
-            {
-                double dX = Snap(dLeft + (RIGHT - dLeft) * i / iCols);
-                double dY = Snap(BOTTOM - (BOTTOM - TOP) * i / iCols);
-
-                dc.DrawLine(penDash, new Point(dX, TOP), new Point(dX, BOTTOM));
-                dc.DrawLine(penDash, new Point(dLeft, dY), new Point(RIGHT, dY));
-                if (i % 2 == 0)
-                {
-                    DrawLabel(dc, (m_fXFullScale * i / iCols).ToString("0.##"), dX, BOTTOM + 2, 0.5, 0);
-                    DrawLabel(dc, (fYMax * i / iCols).ToString("0.##"), dLeft - 3, dY, 1, 0.5);
-                }
-            }
-            dc.DrawLine(penAxis, new Point(Snap(dLeft), Snap(BOTTOM)), new Point(Snap(RIGHT), Snap(BOTTOM)));
-            dc.DrawLine(penAxis, new Point(Snap(dLeft), Snap(BOTTOM)), new Point(Snap(dLeft), Snap(TOP)));
+            DrawPolyLine.DrawFrame(dc, this, penDash, penAxis, new Typeface(TextElement.GetFontFamily(this), FontStyles.Normal,
+                FontWeights.Normal, FontStretches.Normal), 10, Brushes.LightBlue, dLeft, RIGHT, TOP, BOTTOM, m_fXFullScale, fYMax, "", "");
 
             if (iCount <= 0)
             {
@@ -128,25 +112,6 @@ namespace TelviLix
                     new Point(dLeft + m_fTableCurveDuty[i] * dScaleX, BOTTOM - m_fTableCurvesRPM[i] * dScaleY),
                     new Point(dLeft + m_fTableCurveDuty[i + 1] * dScaleX, BOTTOM - m_fTableCurvesRPM[i + 1] * dScaleY));
             }
-        }
-
-        /// <summary>
-        /// Centres a one-pixel line on a pixel so it is drawn sharp.
-        /// </summary>
-        private static double Snap(double dValue)
-        {
-            return Math.Round(dValue) + DrawingConstants.HalfOfPenThickness;
-        }
-
-        /// <summary>
-        /// Draws the text at (dX, dY) shifted left and up by the given fractions of its size.
-        /// </summary>
-        private void DrawLabel(DrawingContext dc, string strText, double dX, double dY, double dAlignX, double dAlignY)
-        {
-            FormattedText text = new FormattedText(strText, CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
-                new Typeface(TextElement.GetFontFamily(this), FontStyles.Normal, FontWeights.Normal, FontStretches.Normal), 10, Brushes.LightBlue,
-                VisualTreeHelper.GetDpi(this).PixelsPerDip);
-            dc.DrawText(text, new Point(dX - text.Width * dAlignX, dY - text.Height * dAlignY));
         }
     }
 }
