@@ -119,11 +119,13 @@ namespace TelviLix.Tests
             Assert.Equal(frame, usb.ReceiveDataBuff[..7]);
         }
 
-        [Fact]
-        public void AFrameWhoseCheckByteDiffersIsDropped()
+        [Theory]
+        [InlineData(new byte[] { 0x55, 0x01, 0x02, 0x00, 0x03, 0x00, 0x07 })] // check byte differs
+        [InlineData(new byte[] { 0xFF, 0x55, 0x00, 0x00, 0x00, 0x00, 0x00 })] // 0xFF ends the scan first
+        public void AFrameThatFailsTheScanIsDropped(byte[] reply)
         {
             var usb = new USB();
-            usb.SendData(new byte[] { 0x55, 0x01, 0x02, 0x00, 0x03, 0x00, 0x07 });
+            usb.SendData(reply);
             Thread.Sleep(300);
             Assert.All(usb.ReceiveDataBuff, b => Assert.Equal(0, b));
         }
