@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 
 namespace TelviLix
 {
@@ -15,12 +14,6 @@ namespace TelviLix
     /// </summary>
     public class C_DlgItemSetting45
     {
-        /// <summary>
-        /// Hall lock selection values, as fractions of the speed base. The position in the table is
-        /// the 3-bit register code.
-        /// </summary>
-        private static readonly double[] m_adHallLockSel = { 0.0078125, 0.015625, 0.03125, 0.0625, 0.125, 0.25, 0.5, 1 };
-
         private MainWindow m_mainWindow;
 
         /// <summary>
@@ -61,7 +54,7 @@ namespace TelviLix
             CheckRadioByValue(sHall.byHallCorMd, m_mainWindow.radioBtn_HallCorMdDis, m_mainWindow.radioBtn_HallCorMdEn);
             CheckRadioByValue(sHall.byHallPllEn, m_mainWindow.radioBtn_HallPllDis, m_mainWindow.radioBtn_HallPllEn);
             CheckRadioByValue(sHall.byHallSvMd, m_mainWindow.radioBtn_HallSvMdDis, m_mainWindow.radioBtn_HallSvMdEn);
-            m_mainWindow.InitSliderTicks(m_mainWindow.slider_HallLockSel, new DoubleCollection(m_adHallLockSel));
+            m_mainWindow.InitSliderTicks(m_mainWindow.slider_HallLockSel, "Cfg_HallLockSel");
             m_mainWindow.slider_HallLockSel.Value = sHall.fHallLockSel;
             m_mainWindow.slider_HallSwiMd.Value = sHall.byHallSwiMd;
             m_mainWindow.textBlock_HallSwiMd.Text = GetHallSwiStrByIdx(sHall.byHallSwiMd);
@@ -158,12 +151,12 @@ namespace TelviLix
         }
 
         /// <summary>
-        /// Register code of a hall lock selection value; a value not in the table gives 0.
+        /// Register code of a hall lock selection value: its position in the Cfg_HallLockSel tick
+        /// list; a value not in the list gives 0.
         /// </summary>
         public byte GetHallLockSelByIdx(float fHallLockSel)
         {
-            int iIdx = Array.IndexOf(m_adHallLockSel, (double)fHallLockSel);
-            return (byte)Math.Max(iIdx, 0);
+            return m_mainWindow.GetTickIdxByValue("Cfg_HallLockSel", fHallLockSel);
         }
 
         /// <summary>

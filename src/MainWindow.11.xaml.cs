@@ -993,7 +993,7 @@ namespace TelviLix
             return GetTickIdxByValue("Cfg_PtLockEmf", fLockEmf);
         }
 
-        private byte GetTickIdxByValue(string strName, float fValue)
+        internal byte GetTickIdxByValue(string strName, float fValue)
         {
             System.Windows.Media.DoubleCollection ticks = (System.Windows.Media.DoubleCollection)FindResource(strName);
             for (int i = 0; i < ticks.Count; i++)

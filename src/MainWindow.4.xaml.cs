@@ -767,7 +767,7 @@ namespace TelviLix
         /// <summary>
         /// Ticks from the DoubleCollection resource of that name (App.xaml).
         /// </summary>
-        private void InitSliderTicks(Slider slider, string strName)
+        internal void InitSliderTicks(Slider slider, string strName)
         {
             InitSliderTicks(slider, (DoubleCollection)FindResource(strName));
         }
@@ -775,7 +775,7 @@ namespace TelviLix
         /// <summary>
         /// The slider runs from the first tick to the last and stops only on ticks.
         /// </summary>
-        public void InitSliderTicks(Slider slider, DoubleCollection ticks)
+        private void InitSliderTicks(Slider slider, DoubleCollection ticks)
         {
             slider.Ticks = ticks;
             slider.Minimum = ticks[0];
