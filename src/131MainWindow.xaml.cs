@@ -1203,8 +1203,8 @@ namespace TelviLix
 
             // This is about 40.96 counts per percent. The float-to-ushort cast truncates, and the
             // result sits in the top 12 bits of the word, high byte first. For example, a product
-            // of 2048 becomes 0x8000.
-            ustc_PMContDuty = ((ushort)(fProportion * bySpdCtrl));
+            // of 2048 becomes 0x8000. 100 % is held to the largest 12-bit value, 0xFFF0.
+            ustc_PMContDuty = ((ushort)Math.Min(fProportion * bySpdCtrl, 4095));
             utmp = ustc_PMContDuty;
             ustc_PMContDuty = (ushort)(utmp << 4);
             m_byEfuseArr[byItem + 56] = (byte)(ustc_PMContDuty >> 8);		// DTEST = 0;

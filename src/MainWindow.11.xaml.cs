@@ -23,9 +23,8 @@ namespace TelviLix
             TimeSpan ts = dtEndTime.Subtract(dtBeginTime);
             String str = ts.ToString();
             // Keeps hours, minutes, seconds and two fraction digits, e.g. "00:01:23.4567890"
-            // becomes "00:01:23.45". Spans of a day or more start with a day count and shift these
-            // columns.
-            String str1 = str.Substring(0, 11);
+            // becomes "00:01:23.45"; a whole-second span gives "00:00:05.00".
+            String str1 = ts.ToString(@"hh\:mm\:ss\.ff");
             String tmpString;
 
             // Error must be checked first: reading e.Result when the worker failed or was
@@ -543,6 +542,7 @@ namespace TelviLix
                 if (((byte)(0xff & sI2CAddr.adwRegVal[0]) == 0xff) || ((byte)(0xff & sI2CAddr.adwRegVal[0]) == 0x55) || ((byte)(0xff & sI2CAddr.adwRegVal[0]) == 0xaa))
                 {
                     MessageBox.Show("Invalid Device.", "Warning!", MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.OK, MessageBoxOptions.ServiceNotification);
+                    RestoreReadThread();
                     return;
                 }
                 // The low three bits of register 134 must be 0 or 7, e.g. 0x08 passes (bits 000)
@@ -704,12 +704,18 @@ namespace TelviLix
                 }
                 RestoreReadThread();
 
-                // m_wRunningSpeed is not written in this method. The loop ends only once something
-                // else sets it to 0, and there is no timeout.
-                while (m_wRunningSpeed != 0)
+                // The loop reads the chip's status block itself (speed in bytes 4 and 5), so it
+                // ends once the chip reports speed 0 whether or not the poller runs. There is no
+                // timeout.
+                DllDebuggerAPI.S_ByteArrayDef sMotorInfo = new DllDebuggerAPI.S_ByteArrayDef();
+                sMotorInfo.byStatusBuf = new byte[64];
+                ushort wSpeed = m_wRunningSpeed;
+                while (wSpeed != 0)
                 {
                     Thread.Sleep(20);
-                    if (m_wRunningSpeed == 0)
+                    DllDebuggerAPI.DLL_GPLB32DownloaderGetNandID(m_DevList.ElementAt(0).m_strDevSN, 64, ref sMotorInfo, 1);
+                    wSpeed = (ushort)((sMotorInfo.byStatusBuf[4] << 8) | sMotorInfo.byStatusBuf[5]);
+                    if (wSpeed == 0)
                     {
                         SurspendReadThread();
                         Thread.Sleep(150);
@@ -793,7 +799,7 @@ namespace TelviLix
                 if (byMotorRunningStatus != 2)
                 {
                     MessageBoxResult result1 = MessageBox.Show("Please stop motor first and try again.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK);
-                    return nBeepFlag;
+                    return 1;
                 }
 
                 if (m_eBtnOptType != E_BtnOptType.eBtn_OPT_ON_OFF_TEST)
@@ -801,9 +807,8 @@ namespace TelviLix
                     MessageBoxResult result2 = MessageBox.Show("Do you want to execute this operation? It will stop motor if you do", "Warning", MessageBoxButton.OKCancel, MessageBoxImage.Warning, MessageBoxResult.OK);
                     if (result2 == MessageBoxResult.Cancel)
                     {
-                        // A cancel returns the last link result, which is 0 here, so callers
-                        // cannot tell a cancel from success.
-                        return nBeepFlag;
+                        // A cancel returns non-zero, so callers stop as on a failure.
+                        return 1;
                     }
                 }
                 nBeepFlag = 0;

@@ -918,10 +918,8 @@ namespace TelviLix
             TimeSpan ts = dtEndTime.Subtract(dtBeginTime);
             string strTimes = ts.ToString();
 
-            // TimeSpan.ToString() gives hh:mm:ss.fffffff, so 11 characters keep hundredths, e.g.
-            // 00:00:01.2345678 becomes 00:00:01.23. A span with no fractional part is only 8
-            // characters long, and Substring then throws.
-            string strTimesDispShort = strTimes.Substring(0, 11);
+            // Keeps hundredths, e.g. 00:00:01.2345678 becomes 00:00:01.23.
+            string strTimesDispShort = ts.ToString(@"hh\:mm\:ss\.ff");
             TextBlock textblockpltrace = new TextBlock();
             textblockpltrace.Text = strTimesDispShort;
             //显示时间

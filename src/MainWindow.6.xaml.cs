@@ -547,7 +547,8 @@ namespace TelviLix
         /// <summary>
         /// Enables the five on/off input boxes as bChecked says. With a device found and the test
         /// ticked, only the on/off button is usable. Otherwise debug and start follow m_bFindDev.
-        /// Always returns true.
+        /// A device counts as found once Read ID or Write ID has filled textBox_SetI2CAddr, the
+        /// address these buttons talk to. Always returns true.
         /// </summary>
         bool InitOnOffConfig(bool bChecked)
         {
@@ -556,7 +557,8 @@ namespace TelviLix
             textBox_StartDurationTime.IsEnabled = bChecked;
             textBox_StopDurationTime.IsEnabled = bChecked;
             textBox_TotalOnOffCnt.IsEnabled = bChecked;
-            if (m_bFindDev && bChecked)
+            bool bFindDev = m_bFindDev && textBox_SetI2CAddr.Text.Length != 0;
+            if (bFindDev && bChecked)
             {
                 //toggle操作开启时禁用其他所有功能的选择
                 btn_OnOffTest.IsEnabled = true;
@@ -566,8 +568,8 @@ namespace TelviLix
             else
             {
                 btn_OnOffTest.IsEnabled = false;
-                btnDebug.IsEnabled = m_bFindDev;
-                btnStartBw.IsEnabled = m_bFindDev;
+                btnDebug.IsEnabled = bFindDev;
+                btnStartBw.IsEnabled = bFindDev;
             }
             return true;
         }

@@ -544,10 +544,10 @@ namespace TelviLix
 
 
                                 string s = ts.ToString();
-                                // For a span under a day, ToString gives hh:mm:ss.fffffff, and the
-                                // first 11 characters keep hundredths. For example,
+                                // For a span under a day, ToString gives hh:mm:ss.fffffff; the
+                                // display keeps hundredths. For example,
                                 // 00:00:03.4521337 becomes 00:00:03.45.
-                                string s1 = s.Substring(0, 11);
+                                string s1 = ts.ToString(@"hh\:mm\:ss\.ff");
                                 TextBlock tb1 = new TextBlock();
                                 tb1.Text = s1;
 

@@ -236,9 +236,9 @@ namespace TelviLix
                     dtEndTime = System.DateTime.Now;
                     TimeSpan interval = dtEndTime.Subtract(dtBeginTime);
                     string strtmp = interval.ToString();
-                    // TimeSpan.ToString gives "hh:mm:ss.fffffff", so the first 11 characters keep
+                    // TimeSpan.ToString gives "hh:mm:ss.fffffff"; the display keeps
                     // hundredths. For example, "00:00:01.2345678" becomes "00:00:01.23".
-                    string strInterval = strtmp.Substring(0, 11);
+                    string strInterval = interval.ToString(@"hh\:mm\:ss\.ff");
                     TextBlock tbInterval = new TextBlock();
                     tbInterval.Text = strInterval;
                     tbInterval = (TextBlock)statusBar1.Items.GetItemAt(3);
