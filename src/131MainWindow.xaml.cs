@@ -1151,10 +1151,10 @@ namespace TelviLix
             byte byLtpAdj = m_sMotorParamCfg.m_sProtectCfg.byLtpAdj;
             m_byEfuseArr[byItem + 49] = (byte)((((byIsdMode >> 5) & 1) << 7) + ((byUdcUqEn & 1) << 6) + ((byLimitSel & 3) << 4) + ((byOtpAdj & 3) << 2) + ((byLtpAdj & 3) << 0));
 
-            byte byVspDivSel = m_sMotorParamCfg.m_eSpecialRegCfg.byVspDivSel;
-            byte byUvloSel = m_sMotorParamCfg.m_eSpecialRegCfg.byUvloSel;
-            byte byLtpHysPd = m_sMotorParamCfg.m_eSpecialRegCfg.byLtpHysPd;
-            byte byLcpHys = m_sMotorParamCfg.m_eSpecialRegCfg.byLcpHys;
+            byte byVspDivSel = m_paramClass.VspDivSel;
+            byte byUvloSel = m_paramClass.UvloSel;
+            byte byLtpHysPd = m_paramClass.LipHysPd;
+            byte byLcpHys = m_paramClass.LcpHys;
             byte byFgMod = m_paramClass.FgMod;
             byte byFgPu = m_paramClass.FgPu;
             m_byEfuseArr[byItem + 50] = (byte)((byVspDivSel << 7) + (byUvloSel << 6) + (byLtpHysPd << 5) + (byLcpHys << 4) + (byFgMod << 3) + (byFgPu << 2) + ((byVRefSel & 3) << 0));

@@ -33,10 +33,13 @@ namespace TelviLix
         E_COMM_SET_COMMAND = 1
     }
 
+    /// <summary>
+    /// Values of i16SensorMode: 0 without Hall, 1 with Hall, 2 full function.
+    /// </summary>
     public enum ENUM_SENSOR_MODE
     {
-        SENSOR_MODE_SENSOR,
         SENSOR_MODE_SENSORLESS,
+        SENSOR_MODE_SENSOR,
         SENSOR_MODE_FULLFUNC
     }
 
@@ -61,8 +64,8 @@ namespace DllDebuggerAPI
     /// </summary>
     public enum ControlMode
     {
+        ControlModeSpeed = 0,
         ControlModeCurrent = 1,
-        ControlModeSpeed = 2,
         ControlModePower = 3
     }
 

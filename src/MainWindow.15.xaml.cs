@@ -413,6 +413,8 @@ namespace TelviLix
         private void comboBox_RSDMode_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combobox = sender as ComboBox;
+            // Clearing the list (ClearUIContent) leaves no selection to check.
+            if (combobox.SelectedIndex < 0) return;
 
             // hall_md is the current index of comboBox_HallMd, read from the control, not from a
             // stored field.

@@ -253,10 +253,8 @@ namespace TelviLix
             byte itripRe = m_sMotorParamCfg.m_sOtherParamS5Cfg.byITripRe;
             // itripSrc holds this file's value, copied in the run block above.
             byte itripSrc = m_sMotorParamCfg.m_sRunCfg.byItripSrc;
-            // LcpDa is read before OpenSpecifyConfigNew loads it from the file. This test
-            // therefore sees the value held before this call. Moving the OpenSpecifyConfigNew call
-            // above this point would change which value is tested.
-            byte lcpDa = m_paramClass.LcpDa;
+            // LcpDa is taken from the opened file, as OpenSpecifyConfigNew below loads it.
+            byte lcpDa = (byte)GetDictionaryIntValue("LcpDa");
             // 0x3f is all six bits of the LcpDa field set. Only this exact combination forces
             // byLimitEn to 1. The check never clears it, and any other combination keeps the
             // loaded value.

@@ -383,6 +383,9 @@ namespace TelviLix
         private void Init2DefaultConfig()
         {
             m_sMotorParamCfg = new ParamStructureDef();
+            // The register bits return to the constructor's defaults too; HandleParamDisplay
+            // refreshes their bindings.
+            m_paramClass = new ParamClassDef();
             m_sMotorParamCfg.m_sMotorParamHwCfg.byJiDuiShu = 4;
             m_sMotorParamCfg.m_sMotorParamHwCfg.fDianZu = 1;
             m_sMotorParamCfg.m_sMotorParamHwCfg.fDianGan = 0.001f;

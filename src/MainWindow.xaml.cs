@@ -77,8 +77,8 @@ namespace TelviLix
         ParamClassDef m_paramClass = new ParamClassDef();
 
         PointCollection m_hallLaCurveDataSource = new PointCollection();
-        short m_i16SensorMode = -1;
-        byte m_byCircuitType = 0;
+        internal short m_i16SensorMode = -1;
+        internal byte m_byCircuitType = 0;
         bool m_bReload = false;
 
         public float flXMax = 0;
@@ -358,7 +358,10 @@ namespace TelviLix
             // loaded.
             if (strBuf.Length > 0)
             {
-
+                // The window takes the saved file's sensor mode and circuit type first, so the
+                // file matches them and Window_Loaded applies their layout.
+                if (commonConfigSetting.LoadConfig(strBuf) == 0)
+                    SetSensorModeCircuitType(commonConfigSetting.m_i16SensorMode, commonConfigSetting.m_byCircuitType, false);
 
                 i32Ret = OpenSpecifyConfig(strBuf);
                 // Any non-zero result counts as failure. This path returns before

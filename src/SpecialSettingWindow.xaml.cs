@@ -12,9 +12,6 @@ namespace TelviLix
     public partial class SpecialSettingWindow : Window
     {
         private MainWindow m_mainWindow;
-        // What was last handed to the main window; the main window starts with the same values.
-        private short m_i16SensorMode = -1;
-        private byte m_byCircuitType = 0;
 
         public SpecialSettingWindow()
         {
@@ -43,17 +40,15 @@ namespace TelviLix
         }
 
         /// <summary>
-        /// A changed mode or circuit type makes the main window reload its defaults when it
-        /// applies them.
+        /// A mode or circuit type other than the main window's current ones makes it reload its
+        /// defaults when it applies them.
         /// </summary>
         private void btn_OK_Click(object sender, RoutedEventArgs e)
         {
             short i16SensorMode = (short)comboBox_SensorMode.SelectedIndex;
             byte byCircuitType = (byte)Math.Max(comboBox_CircuitType.SelectedIndex, 0);
-            m_mainWindow.SetReloadFlag(i16SensorMode != m_i16SensorMode || byCircuitType != m_byCircuitType);
+            m_mainWindow.SetReloadFlag(i16SensorMode != m_mainWindow.m_i16SensorMode || byCircuitType != m_mainWindow.m_byCircuitType);
             m_mainWindow.SetSensorModeCircuitType(i16SensorMode, byCircuitType, false);
-            m_i16SensorMode = i16SensorMode;
-            m_byCircuitType = byCircuitType;
             Hide();
         }
 
