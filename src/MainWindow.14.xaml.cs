@@ -265,8 +265,10 @@ namespace TelviLix
                 {
                     // Maps pixel X 50..435 to percent over 383 pixels. For example, X = 241.5
                     // gives 50, and X = 435 gives 100.52, which the ushort cast truncates to 100.
+                    // Index 0 of comboBox_SpdCtrlMD turns it into volts, as the branches above do.
                     m_x = (m_x - 50) / (385 - 2) * 100;
                     wCtrlPower = (ushort)(m_x);
+                    m_x = (comboBox_SpdCtrlMD.SelectedIndex == 0) ? Math.Round(m_x / 100 * 4.5 * 10 / 7, 2) : wCtrlPower;
                     if (m_y < 35)
                     {
                         m_y = 35;
@@ -278,10 +280,11 @@ namespace TelviLix
                     // Pixel Y is clamped to 35..193, a span of 158. Y = 35 gives fTargetMaxPower
                     // and Y = 193 gives 0.
                     m_y = (1 - (m_y - 35) / (158)) * fTargetMaxPower;
-                    m_y = Math.Round(ConvertToCurveY(wCtrlPower, m_y), 3);
+                    m_y = Math.Round(ConvertToCurveY(m_x, m_y), 3);
                 }
                 else
                 {
+                    m_x = 0;
                     wCtrlPower = 0;
                     m_y = 0;
                 }
@@ -292,7 +295,7 @@ namespace TelviLix
                 }
                 else
                 {
-                    strCtrlPower = "PWM: " + wCtrlPower.ToString() + " %";
+                    strCtrlPower = "PWM: " + m_x.ToString() + ((comboBox_SpdCtrlMD.SelectedIndex == 0) ? " V" : " %");
                 }
                 strTableTitlePower = "POWER: " + m_y.ToString("0.000") + " W";
             }
@@ -302,6 +305,7 @@ namespace TelviLix
                 {
                     m_x = (m_x - 50) / (385 - 2) * 100;
                     wCtrlPower = (ushort)(m_x);
+                    m_x = (comboBox_SpdCtrlMD.SelectedIndex == 0) ? Math.Round(m_x / 100 * 4.5 * 10 / 7, 2) : wCtrlPower;
                     wCurve8215Power = wInitPower;
                     if (m_y < 35)
                     {
@@ -314,10 +318,11 @@ namespace TelviLix
                     // Same vertical mapping, scaled by wTargetMaxSpeed. The curve value is rounded
                     // to a whole number before the ushort cast.
                     m_y = (1 - (m_y - 35) / (158)) * wTargetMaxSpeed;
-                    wCurveTitlePower = (ushort)Math.Round(ConvertToCurveY(wCtrlPower, m_y), 0);
+                    wCurveTitlePower = (ushort)Math.Round(ConvertToCurveY(m_x, m_y), 0);
                 }
                 else
                 {
+                    m_x = 0;
                     wCtrlPower = 0;
                     wCurveTitlePower = 0;
                 }
@@ -328,7 +333,7 @@ namespace TelviLix
                 }
                 else
                 {
-                    strCtrlPower = "PWM: " + wCtrlPower.ToString() + " %";
+                    strCtrlPower = "PWM: " + m_x.ToString() + ((comboBox_SpdCtrlMD.SelectedIndex == 0) ? " V" : " %");
                 }
                 strTableTitlePower = "RPM: " + wCurveTitlePower.ToString();
             }

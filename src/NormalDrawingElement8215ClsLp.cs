@@ -10,9 +10,9 @@ namespace TelviLix
     /// Draws the control curve of the Curve tab: table duty (X, 0 to full scale) against the
     /// target value (Y, 0 to fStopVLowVRangeMax), with axes, a dashed grid and value labels. It
     /// fills gridCLCurve from (0, 0) and uses the fixed pixel frame gridCLCurve_MouseMove reads
-    /// back: duty 0 at X 35 in mode 2, 40 in mode 1 and 50 otherwise, full scale at X 433, the
+    /// back: duty 0 at X 35 in mode 0, 40 in mode 1 and 50 otherwise, full scale at X 433, the
     /// ceiling at Y 35 and 0 at Y 193. It hands X 433 and Y 35 to MainWindow.flXMax and flYMax,
-    /// the curve end the read-out of modes 1 and 2 uses.
+    /// the curve end the read-out of modes 0 and 1 uses.
     /// </summary>
     public class NormalDrawingElement8215ClsLp : FrameworkElement
     {
