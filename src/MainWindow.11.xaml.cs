@@ -21,7 +21,6 @@ namespace TelviLix
         {
             dtEndTime = System.DateTime.Now;
             TimeSpan ts = dtEndTime.Subtract(dtBeginTime);
-            String str = ts.ToString();
             // Keeps hours, minutes, seconds and two fraction digits, e.g. "00:01:23.4567890"
             // becomes "00:01:23.45"; a whole-second span gives "00:00:05.00".
             String str1 = ts.ToString(@"hh\:mm\:ss\.ff");

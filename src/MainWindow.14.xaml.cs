@@ -921,7 +921,6 @@ namespace TelviLix
             dtEndTime = System.DateTime.Now;//设置结束时间
 
             TimeSpan ts = dtEndTime.Subtract(dtBeginTime);
-            string strTimes = ts.ToString();
 
             // Keeps hundredths, e.g. 00:00:01.2345678 becomes 00:00:01.23.
             string strTimesDispShort = ts.ToString(@"hh\:mm\:ss\.ff");

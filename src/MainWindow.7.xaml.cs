@@ -543,9 +543,7 @@ namespace TelviLix
                                 TimeSpan ts = dtEndTime.Subtract(dtBeginTime);
 
 
-                                string s = ts.ToString();
-                                // For a span under a day, ToString gives hh:mm:ss.fffffff; the
-                                // display keeps hundredths. For example,
+                                // The display keeps hundredths. For example,
                                 // 00:00:03.4521337 becomes 00:00:03.45.
                                 string s1 = ts.ToString(@"hh\:mm\:ss\.ff");
                                 TextBlock tb1 = new TextBlock();

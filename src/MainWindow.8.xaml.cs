@@ -235,9 +235,8 @@ namespace TelviLix
                     //end_time
                     dtEndTime = System.DateTime.Now;
                     TimeSpan interval = dtEndTime.Subtract(dtBeginTime);
-                    string strtmp = interval.ToString();
-                    // TimeSpan.ToString gives "hh:mm:ss.fffffff"; the display keeps
-                    // hundredths. For example, "00:00:01.2345678" becomes "00:00:01.23".
+                    // The display keeps hundredths. For example, "00:00:01.2345678" becomes
+                    // "00:00:01.23".
                     string strInterval = interval.ToString(@"hh\:mm\:ss\.ff");
                     TextBlock tbInterval = new TextBlock();
                     tbInterval.Text = strInterval;
