@@ -6,8 +6,9 @@ namespace TelviLix
     public partial class MainWindow
     {
         /// <summary>
-        /// Each of these four settings is shown as a pair of radio buttons. A value of 0 selects
-        /// the "0" button and any other value selects the "1" button.
+        /// Each of these settings but Charge select is shown as a pair of radio buttons. A value of
+        /// 0 selects the "0" button and any other value selects the "1" button. Charge select
+        /// has one button for each of its values 0 to 3.
         /// </summary>
         private void HandleSet6ParamDisplay()
         {
@@ -27,6 +28,30 @@ namespace TelviLix
                 radioBtn_OtpDis0.IsChecked = true;
             else
                 radioBtn_OtpDis1.IsChecked = true;
+            if (0 == m_paramClass.VspDivSel)
+                radioBtn_VspDivSel0.IsChecked = true;
+            else
+                radioBtn_VspDivSel1.IsChecked = true;
+            if (0 == m_paramClass.UvloSel)
+                radioBtn_UvloSel0.IsChecked = true;
+            else
+                radioBtn_UvloSel1.IsChecked = true;
+            if (0 == m_paramClass.LipHysPd)
+                radioBtn_LtpHysPd0.IsChecked = true;
+            else
+                radioBtn_LtpHysPd1.IsChecked = true;
+            if (0 == m_paramClass.LcpHys)
+                radioBtn_LcpHys0.IsChecked = true;
+            else
+                radioBtn_LcpHys1.IsChecked = true;
+            if (0 == m_paramClass.ChargeSel)
+                radioBtn_ChargeSel0.IsChecked = true;
+            else if (1 == m_paramClass.ChargeSel)
+                radioBtn_ChargeSel1.IsChecked = true;
+            else if (2 == m_paramClass.ChargeSel)
+                radioBtn_ChargeSel2.IsChecked = true;
+            else
+                radioBtn_ChargeSel3.IsChecked = true;
             // The bindings under tabControl1 read m_paramClass again, as the constructor does.
             SetParamBinding(null);
             SetParamBinding(m_paramClass);

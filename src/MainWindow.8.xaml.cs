@@ -56,6 +56,7 @@ namespace TelviLix
 
             if (0 != errorcode)
             {
+                RestoreReadThread();
                 return;
             }
             // Resets the verify status and sets the target CRC label to 0x0000 before reading, so
