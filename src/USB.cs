@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Threading.Tasks;
+using System.Threading;
 
 namespace TelviLix
 {
@@ -29,9 +29,9 @@ namespace TelviLix
         /// <summary>
         /// Both counters are reset first, so no partial frame carries over from an earlier send.
         /// The length passed is always 7 bytes, whatever txdata holds. The reply is appended to
-        /// ReceiveDataBuffTemp and then scanned by filter.
+        /// ReceiveDataBuffTemp and scanned by filter before this returns.
         /// </summary>
-        public async void SendData(byte[] txdata)
+        public void SendData(byte[] txdata)
         {
             Array.Clear(REVDARR, 0, REVDARR.Length);
             ReceiveDataBuffTempCount = 0u;
@@ -41,7 +41,7 @@ namespace TelviLix
             var result = block_write_read(ref syncFlag, ref configMode, txdata, 7u, REVDARR, out ReceiveDataBuffTempCount);
             if (ReceiveDataBuffTempCount > 0)
             {
-                await Task.Delay(10);
+                Thread.Sleep(10);
             }
 
             // The count was reset above, so this copy always starts at index 0.

@@ -100,22 +100,12 @@ namespace TelviLix.Tests
     /// <summary>USB transport over the loopback stand-in of MSPDLL.dll (stubs/mspdll.c).</summary>
     public class UsbTests
     {
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !condition(); i++)
-            {
-                Thread.Sleep(20);
-            }
-            return condition();
-        }
-
         [Fact]
-        public void AFrameWhoseCheckByteMatchesIsCopiedIntoTheReceiveBuffer()
+        public void AFrameWhoseCheckByteMatchesIsInTheReceiveBufferWhenSendDataReturns()
         {
             var usb = new USB();
             var frame = new byte[] { 0x55, 0x01, 0x02, 0x00, 0x03, 0x00, 0x06 };
             usb.SendData(frame);
-            Assert.True(WaitFor(() => usb.ReceiveDataBuff[6] == 0x06), "the frame was not copied");
             Assert.Equal(frame, usb.ReceiveDataBuff[..7]);
         }
 
