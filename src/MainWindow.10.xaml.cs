@@ -120,17 +120,19 @@ namespace TelviLix
                         strDevSN.Append("fail");
                     }
 
+                    // The port info is read before anything is added, so a failure leaves the
+                    // lists as they were.
+                    DllDebuggerAPI.S_DevMapInfo pstMapInfo = new DllDebuggerAPI.S_DevMapInfo();
+                    ret = DllDebuggerAPI.DLL_GPDwnLibGetUSBPortInfoByIdx(i, ref pstMapInfo);
+                    if(!ret)
+                        return false;
+
                     pItem.DevWorkState = CDevListItemData.WORKER_STATE.WS_READY;
                     // arrDeviceSN and arrPortMapInfo are appended in the same order. The pull-out
                     // loop above depends on their positions matching.
                     arrDeviceSN.Add(strDevSN.ToString());
                     pItem.m_strDevSN = strDevSN.ToString();
                     m_DevList.Add(pItem);
-
-                    DllDebuggerAPI.S_DevMapInfo pstMapInfo = new DllDebuggerAPI.S_DevMapInfo();
-                    ret = DllDebuggerAPI.DLL_GPDwnLibGetUSBPortInfoByIdx(i, ref pstMapInfo);
-                    if(!ret)
-                        return false;
                     arrPortMapInfo.Add(pstMapInfo);
 
                     string strSN = new string(pstMapInfo.tszDevSN);

@@ -798,6 +798,7 @@ namespace TelviLix
             bool blresult = DllDebuggerAPI.DLL_GPLB32SetOptType(ObjectID, OptType);
             if (blresult == false)
             {
+                RestoreReadThread();
                 iResult = (int)OptResult.DowLoadFileFail;
                 return iResult;
             }
@@ -831,12 +832,14 @@ namespace TelviLix
 
                         if (iResult != (int)OptResult.SusScess)  // get communication information fail
                         {
+                            RestoreReadThread();
                             System.Windows.MessageBox.Show("usb communication fail.");
                             return iResult;
                         }
 
                         if (m_byCommunicationStatus == (byte)CommunicationStatus.Communication_Hardware)
                         {
+                            RestoreReadThread();
                             return iResult;
                         }
                     }
@@ -903,12 +906,17 @@ namespace TelviLix
             blresult = DllDebuggerAPI.DLL_GPLB32SetOptType(ObjectID, OptType);
             if (blresult == false)
             {
+                RestoreReadThread();
                 iResult = (int)OptResult.DowLoadFileFail;
                 return iResult;
             }
 
             iResult = DllDebuggerAPI.DLL_GPLB32CmdPassThrough(0, ref sPreCcfgReg);
-            if (iResult != 0) return iResult;
+            if (iResult != 0)
+            {
+                RestoreReadThread();
+                return iResult;
+            }
             for (k = 0; k < sPreCcfgReg.byRegisterNum; k++)
             {
                 addr = (byte)sPreCcfgReg.adwRegAdd[k];

@@ -624,6 +624,7 @@ namespace TelviLix
             {
                 MessageBox.Show(e.Message);
                 MessageBox.Show("load dll failed.");
+                return false;
             }
 
             return true;
