@@ -678,7 +678,7 @@ namespace TelviLix
                 //file send outside
                 try
                 {
-                    FileStream stream = new FileStream(strFilePathTmp, FileMode.OpenOrCreate);
+                    FileStream stream = new FileStream(strFilePathTmp, FileMode.Create);
                     BinaryWriter writer = new BinaryWriter(stream);
                     if (null == pbyDataBuf)
                     {
