@@ -223,7 +223,7 @@ namespace TelviLix
                             pNormalDrawingElement8215Cls.m_fTableCurveDuty[4] = (float)(XMaxSelValue - XONPwmValue);
                             pNormalDrawingElement8215Cls.m_fTableCurvesRPM[4] = (float)(0);
 
-                            pNormalDrawingElement8215Cls.m_fTableCurveDuty[5] = (float)(XMaxPwmValue);
+                            pNormalDrawingElement8215Cls.m_fTableCurveDuty[5] = (float)(XMaxSelValue - 0);
                             pNormalDrawingElement8215Cls.m_fTableCurvesRPM[5] = (float)(0);
                         }
                     }

@@ -494,7 +494,7 @@ namespace TelviLix
                 if (iResult != 0)
                 {
                     if (m_byIsLoadDefault == 1)  //load default
-                        textBox_MinSpeed.Text = m_sMotorParamCfg.m_sTargetSpdCurve.wMinSpeed.ToString("0.000");
+                        textBox_MinSpeed.Text = m_sMotorParamCfg.m_sTargetSpdCurve.wMinSpeed.ToString();
                     else
                         textBox_MinSpeed.Text = (string)FindResource("Cfg_RunMinSpeed");
                 }

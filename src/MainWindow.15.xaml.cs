@@ -222,7 +222,7 @@ namespace TelviLix
             try
             {
                 value = float.Parse(temp);
-                if (value > freq_max)
+                if (value > freq_max || value < 0)
                 {
                     MessageBox.Show("invalid value, please input float data between 0.0 and " + freq_max.ToString());
                     ret = 1;
@@ -257,9 +257,10 @@ namespace TelviLix
             int ret = 0;
             float speedBase = (m_fMotorCurrentBase);
             // The limit is one below the truncated speed base. A base of 3000.7 becomes 3000, so 0
-            // to 2999 are accepted.
+            // to 2999 are accepted; a base below 1 leaves the limit at 0.
             uint freq_max = (uint)(m_fMotorSpeedBase);
-            freq_max--;
+            if (freq_max > 0)
+                freq_max--;
             string temp = textBox_LimitSpeed.Text;
             uint value = 0;
             try

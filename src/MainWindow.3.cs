@@ -647,6 +647,8 @@ namespace TelviLix
             {
                 this.UpdateUIDataToUserCfg();
                 ret = this.SaveSpecifyConfig(saveFileDialog_Obj.FileName.ToString());
+                if (0 != ret)
+                    MessageBox.Show("save config file failed.");
             }
             else
             {

@@ -35,6 +35,8 @@ namespace TelviLix
 				this.m_byPreCtrlMode = 2;
 				this.label_MinSpeed.Content = "MinSpeed";
 				this.label_MaxSpeed.Content = "MaxSpeed";
+				this.textBox_MinSpeed.ToolTip = null;
+				this.textBox_MaxSpeed.ToolTip = null;
 				this.textBox_MinSpeed.MaxLength = 5;
 				this.textBox_MaxSpeed.MaxLength = 6;
 				// MaxLength limits only typing; text set here shows in full even if longer.
@@ -61,6 +63,8 @@ namespace TelviLix
 				this.m_byPreCtrlMode = 3;
 				this.label_MinSpeed.Content = "MinPower";
 				this.label_MaxSpeed.Content = "MaxPower";
+				this.textBox_MinSpeed.ToolTip = null;
+				this.textBox_MaxSpeed.ToolTip = null;
 				this.textBox_MinSpeed.MaxLength = 7;
 				this.textBox_MaxSpeed.MaxLength = 7;
 				this.textBox_MinSpeed.Text = this.m_sMotorParamCfg.m_sTargetSpdCurve.fMinPower.ToString("0.000");

@@ -165,7 +165,10 @@ namespace TelviLix
                 label_XON0_Percent.Visibility = Visibility.Hidden;
                 label_ItripSrc.IsEnabled = false;
                 label_ItripSrc.Visibility = Visibility.Hidden;
+                radioBtn_ItripSrc0.IsChecked = true;
+                radioBtn_ItripSrc0.IsEnabled = false;
                 radioBtn_ItripSrc0.Visibility = Visibility.Hidden;
+                radioBtn_ItripSrc1.IsEnabled = false;
                 radioBtn_ItripSrc1.Visibility = Visibility.Hidden;
 
                 // The sampling mode is read once, when this method runs. Changing comboBox_SMPMode

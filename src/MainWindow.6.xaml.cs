@@ -768,7 +768,7 @@ namespace TelviLix
             {
                 // float.Parse follows the current culture's decimal separator.
                 float strType = float.Parse(strTempVal);
-                if (strType > 200)
+                if (strType > 200 || strType < 0)
                 {
                     MessageBox.Show("invalid value, please input float between 0.0 and 200.00");
                     nResult = 1;
