@@ -181,8 +181,9 @@ namespace TelviLix
                         DateTime current = DateTime.Now;
                         dtFinalTime = current.AddSeconds(m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuration);
                         m_bStartFlag = false;
+                        OnOffTimer.Interval = TimeSpan.FromSeconds(m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuration);
                         // readTimer still running means the on phase ended before any outcome was
-                        // recorded, so the span up to now is stored instead.
+                        // recorded, so the span up to now is stored instead, as a FAIL.
                         if (readTimer.IsEnabled == true)
                         {
                             //StopCheck
@@ -199,6 +200,8 @@ namespace TelviLix
                                 m_OnOffTestRecordS.dtEndTime = current;
                                 m_OnOffTestRecordS.dCurSpeed = curSpeed;
                                 m_OnOffTestRecordS.dTimeInterval = Math.Round(period.TotalSeconds, 2);
+                                m_OnOffTestRecordS.strStatus = "FAIL";
+                                m_OnOffTestRecordS.byPassStatus = 0;
                                 m_OnOffTestTotalList.Add(m_OnOffTestRecordS);
                             }
                         }
@@ -219,8 +222,8 @@ namespace TelviLix
                         dtBeginOnTestTime = DateTime.Now;
                         m_bStartFlag = true;
                         m_sMotorParamCfg.m_sUserStatusInfoCfg.bySpdCtrl = m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuty;
-                        // Only the on phase sets the tick interval, so the next tick ends the on
-                        // phase after byStartDuration seconds.
+                        // Each phase sets the tick interval, so the next tick ends the on phase
+                        // after byStartDuration seconds.
                         OnOffTimer.Interval = TimeSpan.FromSeconds(m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuration);
                         int tEndTick = Environment.TickCount;
                         readTimer.IsEnabled = true;

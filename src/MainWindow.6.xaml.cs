@@ -615,26 +615,36 @@ namespace TelviLix
             byte byRetValue = 0;
             m_eBtnOptType = E_BtnOptType.eBtn_OPT_ON_OFF_TEST;
             string strTempVal = textBox_StartDuty.Text;
+            UInt16 wUintValue;
             // Duties and durations must be decimal 0..255 and the total count 0..65535. Other text
-            // makes Convert throw.
-            byRetValue = Convert.ToByte(strTempVal, 10);
-            m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuty = byRetValue;
+            // makes Convert throw; the test then does not start and the controls are unlocked.
+            try
+            {
+                byRetValue = Convert.ToByte(strTempVal, 10);
+                m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuty = byRetValue;
 
-            strTempVal = textBox_StopDuty.Text;
-            byRetValue = Convert.ToByte(strTempVal, 10);
-            m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuty = byRetValue;
+                strTempVal = textBox_StopDuty.Text;
+                byRetValue = Convert.ToByte(strTempVal, 10);
+                m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuty = byRetValue;
 
-            strTempVal = textBox_StartDurationTime.Text;
-            byRetValue = Convert.ToByte(strTempVal, 10);
-            m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuration = byRetValue;
+                strTempVal = textBox_StartDurationTime.Text;
+                byRetValue = Convert.ToByte(strTempVal, 10);
+                m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuration = byRetValue;
 
-            strTempVal = textBox_StopDurationTime.Text;
-            byRetValue = Convert.ToByte(strTempVal, 10);
-            m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuration = byRetValue;
+                strTempVal = textBox_StopDurationTime.Text;
+                byRetValue = Convert.ToByte(strTempVal, 10);
+                m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuration = byRetValue;
 
-            strTempVal = textBox_TotalOnOffCnt.Text;
-            UInt16 wUintValue = Convert.ToUInt16(strTempVal, 10);
-            m_sMotorParamCfg.m_sOnOffTestCfg.wTotalSetCnt = wUintValue;
+                strTempVal = textBox_TotalOnOffCnt.Text;
+                wUintValue = Convert.ToUInt16(strTempVal, 10);
+                m_sMotorParamCfg.m_sOnOffTestCfg.wTotalSetCnt = wUintValue;
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("invalid value, please input decimal integer between 0 and 255, and a count between 0 and 65535.");
+                HandleOnoffDisplay(true);
+                return;
+            }
 
             m_sMotorParamCfg.m_sOnOffTestCfg.wExecutedCnt = 0;
             m_sMotorParamCfg.m_sOnOffTestCfg.wFailCnt = 0;

@@ -102,7 +102,8 @@ namespace TelviLix
 
                     // Thread.Abort on a suspended thread throws in .NET Framework, so it is
                     // resumed first, with the test flagged finished and the set count zeroed.
-                    if (timeThread.ThreadState == System.Threading.ThreadState.Suspended)
+                    // The state is a set of flags, e.g. Suspended with WaitSleepJoin.
+                    if ((timeThread.ThreadState & System.Threading.ThreadState.Suspended) != 0)
                     {
                         m_bFinishedTest = true;
                         m_sMotorParamCfg.m_sOnOffTestCfg.wTotalSetCnt = 0;
